@@ -1,5 +1,5 @@
-// The start, in the Unity editor's place: builds the scene that the scripts in src/ look up, runs its frames
-// on the engine stand-in and turns typed commands into clicks, keys and contacts.
+// The start, in the Unity editor's place: builds the scene that the scripts look up, runs its frames on the
+// engine stand-in and turns typed commands into clicks, keys and contacts.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -36,7 +36,7 @@ public static class Example
         Engine.Frame(0);
     }
 
-    // One command, then its frame; only wait lets game time pass. Says why a line is not carried out.
+    // One command, then its frame; only wait lets game time pass. Says why a line is not done.
     public static string Do(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -72,7 +72,7 @@ public static class Example
             + $"bottles left {tags.Count(t => t == "Collectible")}, power-ups left {tags.Count(t => t == "Powerup")}\nplaying: {string.Join(", ", playing)}";
     }
 
-    // The scene, as the Unity scene would hold it; LoadScene builds it anew on each load.
+    // The scene, as the Unity scene would hold it, built anew on each load.
     static void Build(string scene)
     {
         var player = new GameObject("Player") { tag = "Player" };

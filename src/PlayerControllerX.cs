@@ -20,6 +20,7 @@ public class PlayerControllerX : MonoBehaviour
     private Animator playerAnim;
 
     [SerializeField] private bool isOnGround = true;
+    private bool jumpPressed;
     [SerializeField] float collectibleCooldown = 0.5f;
 
     public float speed = 5f;
@@ -72,6 +73,14 @@ public class PlayerControllerX : MonoBehaviour
         
     }
 
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Space) && isGameActive)
+        {
+            jumpPressed = true;
+        }
+    }
+
     void FixedUpdate()
     {
         if (isGameActive)
@@ -85,11 +94,12 @@ public class PlayerControllerX : MonoBehaviour
 
     private void JumpPlayer()
     {
-        if (Input.GetKeyDown(KeyCode.Space) && isOnGround)
+        if (jumpPressed && isOnGround)
         {
             playerRb.AddForce(Vector3.up * jumpForce, ForceMode.Impulse); 
             isOnGround = false; 
         }
+        jumpPressed = false;
     }
 
     private void MovePlayer()
@@ -181,7 +191,7 @@ public class PlayerControllerX : MonoBehaviour
     private IEnumerator PowerupCountdownRoutine()
     {
         yield return new WaitForSeconds(5);
-        speed = 5;
+        speed /= 2;
     }
 
    public void GameOver()

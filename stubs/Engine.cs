@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine), which can't run here: the members that the scripts call, and what
-// a host needs to build a scene, run frames and set input. Real vector math; no physics, picture or sound.
+// Stand-in for the Unity engine (UnityEngine): the members that the scripts call, and what a host needs to
+// build a scene, run frames and set input. Real vector math; no physics, picture or sound.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,7 +60,7 @@ public class Object
     public static T[] FindObjectsOfType<T>() where T : Object =>
         Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 
-    // An active copy with a copy of each component; fields that pointed into the original point into the copy.
+    // An active copy, its components copied; fields that pointed into the original point into the copy.
     public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
         var copy = new GameObject(original.name) { tag = original.tag };
@@ -127,7 +127,7 @@ public class Transform : Component
     public void Rotate(Vector3 axis, float angle) => rotation *= Quaternion.AngleAxis(angle, axis);
     public Transform Find(string name) => Engine.objects.FirstOrDefault(o => o.transform.parent == this && o.name == name)?.transform;
 
-    // Turns about worldUp, then pitches, so that the forward axis points at the target.
+    // Turns about worldUp, then pitches, so that forward points at the target.
     public void LookAt(Transform target, Vector3 worldUp)
     {
         var f = (target.position - position).normalized;
@@ -198,13 +198,13 @@ public static class Application
     public static void Quit() => quitting?.Invoke();
 }
 
-// The player loop: the loaded scene's objects and coroutines, a frame at a time.
+// The player loop: a frame at a time, with a physics step per 0.02 s of game time.
 public static class Engine
 {
     internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     internal static readonly List<GameObject> objects = new();
     static readonly List<(MonoBehaviour owner, IEnumerator routine, float due)> routines = new();
-    static float clock;
+    static float clock, physics;
 
     public static void Frame(float step)
     {
@@ -215,7 +215,7 @@ public static class Engine
             b.started = true;
             b.Call("Start");
         }
-        if (Time.timeScale > 0)
+        for (physics += Time.deltaTime; physics >= 0.02f; physics -= 0.02f)
             foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) b.Call("FixedUpdate");
         foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) b.Call("Update");
         foreach (var r in routines.Where(r => r.due <= clock).ToList())

@@ -1,4 +1,4 @@
-// One test a job, played through the example's scene and commands; one class: the engine's state is static.
+// One test a job, through the example's scene and commands; one class, as the engine state is static.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,8 +45,8 @@ public class JobTests
     [Fact]
     public void JumpingNeedsTheGround()
     {
-        Assert.Contains("velocity (0.00, 5.00, 0.00)", Play("click Easy", "key Space", "key Space"));
-        Assert.Contains("velocity (0.00, 10.00, 0.00)", Play("land", "key Space"));
+        Assert.Contains("velocity (0.00, 5.00, 0.00)", Play("click Easy", "key Space", "wait 0.02", "key Space", "wait 0.02"));
+        Assert.Contains("velocity (0.00, 10.00, 0.00)", Play("land", "key Space", "wait 0.02"));
     }
 
     [Fact]
