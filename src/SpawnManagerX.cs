@@ -45,7 +45,7 @@ public class SpawnManagerX : MonoBehaviour
             Vector3 spawnLocation = new Vector3(randomXLocation, ySpawnLocation, randomZLocation);
 
             // Enemy clones are not tracked; callers find them by type instead.
-            GameObject collectibleClone = Instantiate(enemies[i], spawnLocation, enemies[i].gameObject.transform.rotation);
+            Instantiate(enemies[i], spawnLocation, enemies[i].gameObject.transform.rotation);
         }
 
     }
